@@ -70,6 +70,16 @@ namespace SnapSetup
 
         #endregion
 
+        /// <summary>
+        /// A page that is shown takes the bounds that PageChangeEvent saved from the page before
+        /// it, so the wizard does not jump between pages.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (Visible && !Utils.CurrentDesktopBounds.IsEmpty) DesktopBounds = Utils.CurrentDesktopBounds;
+            base.OnVisibleChanged(e);
+        }
+
         private void TopPanel_Panel1_Paint(object sender, PaintEventArgs e)
         {
 

@@ -40,8 +40,8 @@ namespace SnapSetup
         /// </summary>
         private static StringCollection runningAppsCheck = new StringCollection();
         /// <summary>
-        /// Product name to install hint for each failed dependency. StringDictionary.Add throws on
-        /// a duplicate key, so a second failing run without clearing this throws.
+        /// Product name to install hint for each failed dependency, filled afresh by each
+        /// DependencyCheckFailed.
         /// </summary>
         public static StringDictionary DependenciesText = new StringDictionary();
 
@@ -176,6 +176,7 @@ namespace SnapSetup
         {
             bool functionReturnValue = false;
 
+            DependenciesText.Clear();
             IDictionaryEnumerator enum1 = dependencyList.GetEnumerator();
 
             while(enum1.MoveNext())
@@ -315,8 +316,8 @@ namespace SnapSetup
         /// </summary>
         public static void PageChangeEvent(string formName, ButtonClicked btnClick)
         {
-            // Saves the outgoing page's bounds, presumably so the next page can open in the same
-            // place.
+            // Saves the outgoing page's bounds, so the next page opens in the same place
+            // (BaseScreen.OnVisibleChanged).
             CurrentDesktopBounds = Utils.appContext.MainForm.DesktopBounds;
 
             switch (formName)
@@ -532,7 +533,7 @@ namespace SnapSetup
 
                                     CreateDependencyandRunningAppsList();
                                     
-                                    if (!DependencyCheckFailed())
+                                    if (DependencyCheckFailed())
                                     {
                                         appContext.MainForm = SnifferChecksForm;
                                     }
