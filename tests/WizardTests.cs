@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SnapSetup;
 using Xunit;
 
 namespace SnapSetup.Tests
