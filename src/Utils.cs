@@ -158,6 +158,7 @@ namespace SnapSetup
                         FeaturesToUninstall = install - featInstall;
                     }
 
+                    rkInstall.Close();
                 }
             }
             catch (Exception ex)
@@ -302,7 +303,7 @@ namespace SnapSetup
             if (rk == null) return false;
             else
             {
-                return (rk.GetValue("ProductName") == null? false:true);
+                using (rk) return (rk.GetValue("ProductName") == null? false:true);
             }
         }
 
@@ -713,6 +714,7 @@ namespace SnapSetup
                     rkOffice = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Classes\\Installer\\Products\\00002109030000000000000000F01FEC", false);
                     if (rkOffice != null)
                     {
+                        rkOffice.Close();
                         dependency = new DependencyInstallCheck("Infopath 2007", "Please install Microsoft Office Excel 2007 from http://www.microsoft.com/office/preview/programs/default.mspx", "SOFTWARE\\Classes\\Installer\\Products\\00002109440090400000000000F01FEC");
                     }
                     else
@@ -745,6 +747,7 @@ namespace SnapSetup
                     rkOffice = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Classes\\Installer\\Products\\00002109030000000000000000F01FEC", false);
                     if (rkOffice != null)
                     {
+                        rkOffice.Close();
                         dependency = new DependencyInstallCheck("Excel 2007", "Please install Microsoft Office Excel 2007 from http://www.microsoft.com/office/preview/programs/default.mspx", "SOFTWARE\\Classes\\Installer\\Products\\00002109610090400000000000F01FEC");
                     }
                     else
@@ -772,6 +775,7 @@ namespace SnapSetup
                     rkOffice = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Classes\\Installer\\Products\\00002109030000000000000000F01FEC", false);
                     if (rkOffice != null)
                     {
+                        rkOffice.Close();
                         dependency = new DependencyInstallCheck("Outlook 2007", "Please install Microsoft Office Outlook 2007 from http://www.microsoft.com/office/preview/programs/default.mspx", "SOFTWARE\\Classes\\Installer\\Products\\00002109A10090400000000000F01FEC");
                         AddToDependencyList(dependency);
                         dependency = new DependencyInstallCheck("Excel 2007", "Please install Microsoft Office Excel 2007 from http://www.microsoft.com/office/preview/programs/default.mspx", "SOFTWARE\\Classes\\Installer\\Products\\00002109610090400000000000F01FEC");
@@ -829,6 +833,7 @@ namespace SnapSetup
                 {
                     rkTempInstall.SetValue("BDL",1);
                 }
+                rkTempInstall.Close();
                                 
             }
 
@@ -851,6 +856,7 @@ namespace SnapSetup
                 {
                     rkTempUninstall.SetValue("BDL", 1);
                 }
+                rkTempUninstall.Close();
             }
 
             rkInstall.SetValue("TempLocation", InstallLocation);
@@ -866,12 +872,14 @@ namespace SnapSetup
             Process msiInstall = Process.Start(StartInfo);
             // Busy wait until msiexec exits; it uses a full core and blocks the UI thread.
             do { } while (!msiInstall.HasExited);
+            msiInstall.Close();
 
             //Delete registry sub keys used during installation
             if (FeaturesToInstall > 0) rkInstall.DeleteSubKey("TempInstall");
             if (FeaturesToUninstall > 0) rkInstall.DeleteSubKey("TempUninstall");
             rkInstall.DeleteValue("TempLocation");
             rkInstall.DeleteValue("TempUrl");
+            rkInstall.Close();
         }
 
 
