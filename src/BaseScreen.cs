@@ -5,16 +5,16 @@ using System.Windows.Forms;
 namespace SnapSetup
 {
     /// <summary>
-    /// Shared wizard frame. button1 is Back, button2 is Next and button3 is Cancel; each reports
-    /// the form's Name to Utils.PageChangeEvent.
+    /// Shared wizard frame with Back, Next and Cancel buttons; each reports the form's Name to
+    /// Utils.PageChangeEvent.
     /// </summary>
     public class BaseScreen : Form
     {
         private System.Windows.Forms.SplitContainer BottomPanel;
         private System.ComponentModel.IContainer components = null;
-        protected System.Windows.Forms.Button button2;
-        protected System.Windows.Forms.Button button1;
-        protected System.Windows.Forms.Button button3;
+        protected System.Windows.Forms.Button nextButton;
+        protected System.Windows.Forms.Button backButton;
+        protected System.Windows.Forms.Button cancelButton;
         protected System.Windows.Forms.SplitContainer TopPanel;
         protected System.Windows.Forms.Label SubTitle;
         protected System.Windows.Forms.Label Title;
@@ -31,14 +31,14 @@ namespace SnapSetup
         /// Buttons are disabled while navigation runs, which may block for network or process
         /// checks, so repeated clicks cannot start it twice.
         /// </summary>
-        protected void button1_Click(object sender, EventArgs e)
+        protected void backButton_Click(object sender, EventArgs e)
         {
             DisableAllButtons();
             Utils.PageChangeEvent(FindForm().Name, Utils.ButtonClicked.Back);
             EnableAllButtons();
         }
 
-        protected void button2_Click(object sender, EventArgs e)
+        protected void nextButton_Click(object sender, EventArgs e)
         {
             DisableAllButtons();
             Utils.PageChangeEvent(FindForm().Name, Utils.ButtonClicked.Next);
@@ -48,7 +48,7 @@ namespace SnapSetup
         /// <summary>
         /// Buttons are not re-enabled after Cancel, because the wizard is shutting down.
         /// </summary>
-        protected void button3_Click(object sender, EventArgs e)
+        protected void cancelButton_Click(object sender, EventArgs e)
         {
             DisableAllButtons();
             Utils.PageChangeEvent(FindForm().Name, Utils.ButtonClicked.Cancel);
@@ -56,16 +56,16 @@ namespace SnapSetup
 
         private void DisableAllButtons()
         {
-            this.button2.Enabled = false;
-            this.button1.Enabled = false;
-            this.button3.Enabled = false;
+            this.nextButton.Enabled = false;
+            this.backButton.Enabled = false;
+            this.cancelButton.Enabled = false;
         }
 
         private void EnableAllButtons()
         {
-            this.button2.Enabled = true;
-            this.button1.Enabled = true;
-            this.button3.Enabled = true;
+            this.nextButton.Enabled = true;
+            this.backButton.Enabled = true;
+            this.cancelButton.Enabled = true;
         }
 
         #endregion
@@ -102,9 +102,9 @@ namespace SnapSetup
             this.SubTitle = new System.Windows.Forms.Label();
             this.Title = new System.Windows.Forms.Label();
             this.ButtonPanel = new System.Windows.Forms.Panel();
-            this.button3 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.nextButton = new System.Windows.Forms.Button();
+            this.backButton = new System.Windows.Forms.Button();
             this.BottomPanel.Panel1.SuspendLayout();
             this.BottomPanel.Panel2.SuspendLayout();
             this.BottomPanel.SuspendLayout();
@@ -124,9 +124,9 @@ namespace SnapSetup
             // BottomPanel.Panel2
             // 
             this.BottomPanel.Panel2.Controls.Add(this.ButtonPanel);
-            this.BottomPanel.Panel2.Controls.Add(this.button3);
-            this.BottomPanel.Panel2.Controls.Add(this.button2);
-            this.BottomPanel.Panel2.Controls.Add(this.button1);
+            this.BottomPanel.Panel2.Controls.Add(this.cancelButton);
+            this.BottomPanel.Panel2.Controls.Add(this.nextButton);
+            this.BottomPanel.Panel2.Controls.Add(this.backButton);
             this.BottomPanel.Panel2.ForeColor = System.Drawing.SystemColors.ControlLightLight;
             resources.ApplyResources(this.BottomPanel.Panel2, "BottomPanel.Panel2");
             // 
@@ -160,29 +160,29 @@ namespace SnapSetup
             resources.ApplyResources(this.ButtonPanel, "ButtonPanel");
             this.ButtonPanel.Name = "ButtonPanel";
             // 
-            // button3
+            // cancelButton
             // 
-            resources.ApplyResources(this.button3, "button3");
-            this.button3.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.button3.Name = "button3";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            resources.ApplyResources(this.cancelButton, "cancelButton");
+            this.cancelButton.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.UseVisualStyleBackColor = true;
+            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
             // 
-            // button2
+            // nextButton
             // 
-            resources.ApplyResources(this.button2, "button2");
-            this.button2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.button2.Name = "button2";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            resources.ApplyResources(this.nextButton, "nextButton");
+            this.nextButton.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.nextButton.Name = "nextButton";
+            this.nextButton.UseVisualStyleBackColor = true;
+            this.nextButton.Click += new System.EventHandler(this.nextButton_Click);
             // 
-            // button1
+            // backButton
             // 
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.button1.Name = "button1";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            resources.ApplyResources(this.backButton, "backButton");
+            this.backButton.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.backButton.Name = "backButton";
+            this.backButton.UseVisualStyleBackColor = true;
+            this.backButton.Click += new System.EventHandler(this.backButton_Click);
             // 
             // $this
             // 

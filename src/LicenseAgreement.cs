@@ -30,8 +30,8 @@ namespace SnapSetup
 
         private void acceptRadioButton_CheckedChanged(object sender, EventArgs e)
         {
-            this.button1.Enabled = false;
-            this.button2.Enabled = this.acceptRadioButton.Checked;
+            this.backButton.Enabled = false;
+            this.nextButton.Enabled = this.acceptRadioButton.Checked;
         }
 
         private void InitializeComponent()

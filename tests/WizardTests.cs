@@ -108,11 +108,11 @@ namespace SnapSetup.Tests
         {
             Start();
             Find<RadioButton>("acceptRadioButton").Checked = true;
-            Click("button2");
+            Click("nextButton");
             Find<CheckBox>("checkBoxBDL").Checked = true;
-            Click("button2");
+            Click("nextButton");
             Find<TextBox>("textBoxUrl").Text = url;
-            Click("button2");
+            Click("nextButton");
             Find<TextBox>("textBoxLocation").Text = Path.GetTempPath();
         }
 
@@ -121,19 +121,19 @@ namespace SnapSetup.Tests
         {
             Start();
             Assert.Equal(Properties.Resources.BaseScreenTitle, Utils.LicenseAgreementForm.Text);
-            Assert.False(Find<Button>("button1").Enabled);
-            Click("button2");
+            Assert.False(Find<Button>("backButton").Enabled);
+            Click("nextButton");
             Assert.Same(Utils.LicenseAgreementForm, Utils.appContext.MainForm);
 
             Find<RadioButton>("acceptRadioButton").Checked = true;
-            Click("button2");
+            Click("nextButton");
             Assert.Same(Utils.ScenarioSelectorForm, Utils.appContext.MainForm);
             Assert.True(Utils.ScenarioSelectorForm.Visible);
             Assert.False(Utils.LicenseAgreementForm.Visible);
 
-            Click("button1");
+            Click("backButton");
             Assert.Same(Utils.LicenseAgreementForm, Utils.appContext.MainForm);
-            Assert.False(Find<Button>("button1").Enabled);
+            Assert.False(Find<Button>("backButton").Enabled);
             Assert.Contains("License agreement clicked", ReadLog());
         }
 
@@ -143,7 +143,7 @@ namespace SnapSetup.Tests
             Start();
             bool ended = false;
             Utils.appContext.ThreadExit += (sender, e) => ended = true;
-            Click("button3");
+            Click("cancelButton");
             Assert.True(ended);
             Assert.Contains("Installation cancelled", ReadLog());
         }
@@ -157,15 +157,15 @@ namespace SnapSetup.Tests
             Assert.Equal(0, Utils.FeaturesToInstall);
             Assert.Equal((int)FeatureList.CJ, Utils.FeaturesToUninstall);
 
-            Click("button1");
-            Click("button1");
-            Click("button2");
+            Click("backButton");
+            Click("backButton");
+            Click("nextButton");
             Assert.Equal(0, Utils.FeaturesToInstall);
             Assert.Equal((int)FeatureList.CJ, Utils.FeaturesToUninstall);
 
-            Click("button1");
+            Click("backButton");
             Find<CheckBox>("checkBoxBDL").Checked = false;
-            Click("button2");
+            Click("nextButton");
             Assert.Equal((int)(FeatureList.CJ | FeatureList.BDL), Utils.FeaturesToUninstall);
         }
 
@@ -189,14 +189,14 @@ namespace SnapSetup.Tests
         public void MissingProductsAreListedOnceOnEachCheck()
         {
             GoToLocation(standIns.Address);
-            Click("button2");
+            Click("nextButton");
             Assert.Same(Utils.SnifferChecksForm, Utils.appContext.MainForm);
             string listed = Find<TextBox>("textBoxDependencies").Text;
             Assert.Contains("microsoft .net framework 2.0: Please install", listed);
             Assert.Equal(5, listed.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length);
 
-            Click("button1");
-            Click("button2");
+            Click("backButton");
+            Click("nextButton");
             Assert.Same(Utils.SnifferChecksForm, Utils.appContext.MainForm);
             Assert.Equal(listed, Find<TextBox>("textBoxDependencies").Text);
         }
@@ -207,13 +207,13 @@ namespace SnapSetup.Tests
             SeedProducts();
             SeedInstallCode((int)FeatureList.CJ);
             GoToLocation(standIns.Address);
-            Click("button2");
+            Click("nextButton");
             Assert.Same(Utils.InstallSummaryForm, Utils.appContext.MainForm);
             Assert.Equal("Features to install:\nBusiness Data Lookup\n\nFeatures to remove:\nCustomer Journal\n\nInstall location: "
                 + Path.GetTempPath() + "\nCRM server: " + standIns.Address, Find<TextBox>("textBoxSummary").Text.Replace("\r", ""));
 
             File.Delete("msiexec.log");
-            Click("button2");
+            Click("nextButton");
             Assert.Contains("msiexec.exe /i CRMWave2Setup.msi", File.ReadAllText("msiexec.log"));
             RegistryKey installKey = Registry.LocalMachine.OpenSubKey(Properties.Resources.InstallReg);
             Assert.Equal(new[] { "InstallCode" }, installKey.GetValueNames());
@@ -226,17 +226,17 @@ namespace SnapSetup.Tests
         {
             SeedProducts();
             GoToLocation("127.0.0.1:1");
-            Click("button2");
+            Click("nextButton");
             Assert.Same(Utils.SysReqsForm, Utils.appContext.MainForm);
             Assert.Contains("did not answer", Find<Label>("labelServer").Text);
-            Click("button1");
+            Click("backButton");
             Assert.Same(Utils.InstallLocationForm, Utils.appContext.MainForm);
 
             Registry.LocalMachine.DeleteSubKeyTree(Products + BdlProducts[0]);
-            Click("button2");
-            Click("button2");
+            Click("nextButton");
+            Click("nextButton");
             Assert.Same(Utils.SysReqsForm, Utils.appContext.MainForm);
-            Click("button1");
+            Click("backButton");
             Assert.Same(Utils.SnifferChecksForm, Utils.appContext.MainForm);
         }
 
@@ -246,7 +246,7 @@ namespace SnapSetup.Tests
             Start();
             Utils.LicenseAgreementForm.DesktopBounds = new System.Drawing.Rectangle(40, 30, 520, 380);
             Find<RadioButton>("acceptRadioButton").Checked = true;
-            Click("button2");
+            Click("nextButton");
             Assert.Equal(Utils.LicenseAgreementForm.DesktopBounds, Utils.ScenarioSelectorForm.DesktopBounds);
         }
 
