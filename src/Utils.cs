@@ -175,23 +175,23 @@ namespace SnapSetup
         /// </summary>
         private static bool DependencyCheckFailed()
         {
-            bool functionReturnValue = false;
+            bool anyCheckFailed = false;
 
             DependenciesText.Clear();
-            IDictionaryEnumerator enum1 = dependencyList.GetEnumerator();
+            IDictionaryEnumerator dependencies = dependencyList.GetEnumerator();
 
-            while(enum1.MoveNext())
+            while(dependencies.MoveNext())
             {
-                DependencyInstallCheck dep = (DependencyInstallCheck)enum1.Value;
+                DependencyInstallCheck dep = (DependencyInstallCheck)dependencies.Value;
 
                 if (!RunDependencyCheck(dep))
                 {
                     DependenciesText.Add(dep.productName, dep.description);
-                    functionReturnValue = true;
+                    anyCheckFailed = true;
                 }
             }
 
-            return functionReturnValue;
+            return anyCheckFailed;
         }
 
         #endregion
@@ -208,8 +208,8 @@ namespace SnapSetup
 
             try
             {
-                long result, availableFreeSpace, bytesTotal, bytesFree;
-                result = GetDiskFreeSpaceEx(drive, out availableFreeSpace, out bytesTotal, out bytesFree);
+                long availableFreeSpace, bytesTotal, bytesFree;
+                GetDiskFreeSpaceEx(drive, out availableFreeSpace, out bytesTotal, out bytesFree);
 
                 return availableFreeSpace;
             }
@@ -235,7 +235,7 @@ namespace SnapSetup
 
             // Only bits 0 to 9 are counted because the table has ten entries. Higher bits never
             // match checker, so the loop simply runs to the end.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < _spaceRequired.Length; i++)
             {
                 if ((FeaturesToInstall & (1 << i)) == (1 << i))
                 {
@@ -262,7 +262,7 @@ namespace SnapSetup
         /// </summary>
         private static bool CheckRunningApps()
         {
-            bool functionReturnValue = false;
+            bool anyAppRunning = false;
             
             RunningApps.Clear();
 
@@ -279,7 +279,7 @@ namespace SnapSetup
                         if (p.MainModule.FileVersionInfo.InternalName.Equals(runningAppsCheck[i]))
                         {
                             RunningApps.Add(p.MainModule.FileVersionInfo.FileDescription);
-                            functionReturnValue = true;
+                            anyAppRunning = true;
                         }
                             
                     }
@@ -290,7 +290,7 @@ namespace SnapSetup
                     Logger.writeError("Error in getting running application", ex);
                 }
             }
-            return functionReturnValue;
+            return anyAppRunning;
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace SnapSetup
             if (rk == null) return false;
             else
             {
-                using (rk) return (rk.GetValue("ProductName") == null? false:true);
+                using (rk) return rk.GetValue("ProductName") != null;
             }
         }
 
@@ -615,7 +615,7 @@ namespace SnapSetup
             Logger.writeComment("Connecting to the server");
 
             string serverUrl = string.Empty;
-            WhoAmIResponse retrieveResponse = null;
+            WhoAmIResponse whoAmIResponse = null;
             if (Url.StartsWith("http://", true, CultureInfo.InvariantCulture)
                 || Url.StartsWith("https://", true, CultureInfo.InvariantCulture))
             {
@@ -636,8 +636,8 @@ namespace SnapSetup
                 // authenticate.
                 service.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                 //Execute the WhoAmI Request
-                WhoAmIRequest retrieveRequest = new WhoAmIRequest();
-                retrieveResponse = (WhoAmIResponse)service.Execute(retrieveRequest);
+                WhoAmIRequest whoAmIRequest = new WhoAmIRequest();
+                whoAmIResponse = (WhoAmIResponse)service.Execute(whoAmIRequest);
             }
             catch (Exception e)
             {
@@ -645,7 +645,7 @@ namespace SnapSetup
                 return false;
             }
 
-            return (retrieveResponse != null ? true : false);
+            return whoAmIResponse != null;
         }
 
         /// <summary>
@@ -811,8 +811,7 @@ namespace SnapSetup
         /// </summary>
         private static void InstallApplication()
         {
-            string installkey = SnapSetup.Properties.Resources.InstallReg;
-            RegistryKey rkInstall = Registry.LocalMachine.CreateSubKey(installkey);
+            RegistryKey rkInstall = Registry.LocalMachine.CreateSubKey(Properties.Resources.InstallReg);
                        
             RegistryKey rkTempInstall;
             if (FeaturesToInstall > 0)
